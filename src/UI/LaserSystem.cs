@@ -164,9 +164,9 @@ namespace Scrpts.UI
 
         float CalculateAofLinearFunction(Vector2 pointA, Vector2 pointB)
         {
-            // Returns a slope of 0 unless B lies to the right of A, so vertical or leftward
-            // segments give angle 0 before the isHigher adjustment.
-            if (pointB.x - pointA.x > 0)
+            // The slope is the same whichever point comes first; a vertical segment gives 0 before
+            // the isHigher adjustment.
+            if (pointB.x - pointA.x != 0)
             {
                 return (pointB.y - pointA.y) / (pointB.x - pointA.x);
             }
