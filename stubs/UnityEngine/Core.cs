@@ -156,7 +156,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float fixedDeltaTime => 0.02f;
-        public static float deltaTime => fixedDeltaTime;
         public static float time { get; internal set; }
     }
 
