@@ -55,7 +55,7 @@ public class ImagesTests : SceneTest, IDisposable
         Assert.Equal("game", game.sprite.name);
 
         File.Move(Path.Combine(data, "backgrounds/menu/menu.png"), Path.Combine(data, "backgrounds/menu/night.png"));
-        Engine.RunFrames(50);
+        Engine.RunFrames(51); // a second, and one frame more for float time's rounding
         Assert.Equal("night", menu.sprite.name);
     }
 

@@ -225,8 +225,10 @@ namespace UnityEngine
 
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        static List<MonoBehaviour> Behaviours() =>
-            roots.ToList().SelectMany(r => r.Hierarchy()).SelectMany(t => t.gameObject.components.OfType<MonoBehaviour>()).ToList();
+        internal static List<T> InScene<T>() =>
+            roots.ToList().SelectMany(r => r.Hierarchy()).SelectMany(t => t.gameObject.components.OfType<T>()).ToList();
+
+        static List<MonoBehaviour> Behaviours() => InScene<MonoBehaviour>();
 
         static void CallAll(string method)
         {

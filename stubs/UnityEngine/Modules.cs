@@ -77,7 +77,7 @@ namespace UnityEngine
         {
             var unit = (Vector2)((Vector3)direction).normalized;
             var hits = new List<RaycastHit2D>();
-            foreach (var box in Engine.roots.SelectMany(r => r.Hierarchy()).SelectMany(t => t.gameObject.components.OfType<BoxCollider2D>()))
+            foreach (var box in Engine.InScene<BoxCollider2D>())
             {
                 float angle = box.transform.rotation.eulerAngles.z;
                 Vector2 from = Transform.Turn(origin - (Vector2)box.transform.position, -angle), way = Transform.Turn(unit, -angle);
