@@ -28,17 +28,6 @@ public class LaserTests : SceneTest
         return item;
     }
 
-    static (GameGridControler shop, GameGridControler grid) Play(GameGridControler shop, GameGridControler grid)
-    {
-        Engine.RunFrame();
-        Scenes.Layout(shop);
-        Scenes.Layout(grid);
-        Engine.RunFrames(2);
-        return (shop, grid);
-    }
-
-    static GameObject Item(GameGridControler shop, int x) => Scenes.Cell(shop, x, 0).transform.GetChild(0).gameObject;
-
     [Fact]
     public void ALaserOnTheGridReflectsOffA45DegreeMirror()
     {
@@ -50,8 +39,8 @@ public class LaserTests : SceneTest
         }));
         var (shop, grid) = Play(Scenes.Spawn(prefab).GetComponent<GameGridControler>(),
             Scenes.Spawn(Scenes.GridPrefab("Grid", 0, 0, new Vector2Int(4, 4), PanelUIExtension.Type.GameGrid)).GetComponent<GameGridControler>());
-        var laser = Drop(Item(shop, 0), grid, 0, 1);
-        Drop(Item(shop, 1), grid, 2, 1);
+        var laser = Drop(Item(shop, 0).gameObject, grid, 0, 1);
+        Drop(Item(shop, 1).gameObject, grid, 2, 1);
 
         var points = Points(laser);
         Assert.Equal(3, points.Length);
@@ -66,7 +55,7 @@ public class LaserTests : SceneTest
     {
         var (_, _, shop, grid) = Scenes.BuildGame();
         Play(shop, grid);
-        var (laser, mirror) = (Item(shop, 0), Item(shop, 1));
+        var (laser, mirror) = (Item(shop, 0).gameObject, Item(shop, 1).gameObject);
         Engine.RunFrames(2);
         Assert.Empty(Points(laser));
 

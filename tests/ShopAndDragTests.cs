@@ -7,15 +7,13 @@ using Type = Scrpts.UI.Drag___Drop_System.PanelUIExtension.Type;
 
 public class ShopAndDragTests : SceneTest
 {
-    static ObjectUIExtension Item(PanelUIExtension panel) => panel.transform.GetChild(0).GetComponent<ObjectUIExtension>();
-
     [Fact]
     public void ShopSpawnsItsObjectsIntoItsPanelsWithTheirRotation()
     {
         var (_, _, shop, _) = Scenes.BuildGame();
         Engine.RunFrame();
-        var laser = Item(Scenes.Cell(shop, 0, 0));
-        var mirror = Item(Scenes.Cell(shop, 1, 0));
+        var laser = Item(shop, 0);
+        var mirror = Item(shop, 1);
         Assert.Equal("Laser(Clone)", laser.gameObject.name);
         Assert.Equal(45, laser.transform.eulerAngles.z, 3);
         Assert.Equal("Mirror(Clone)", mirror.gameObject.name);
@@ -27,10 +25,8 @@ public class ShopAndDragTests : SceneTest
     public void ADroppedObjectMovesIntoThePanelAndTakesItsType()
     {
         var (_, _, shop, grid) = Scenes.BuildGame();
-        Engine.RunFrame();
-        Scenes.Layout(shop);
-        Scenes.Layout(grid);
-        var laser = Item(Scenes.Cell(shop, 0, 0));
+        Play(shop, grid);
+        var laser = Item(shop, 0);
         foreach (var (panel, type) in new[] { (Scenes.Cell(grid, 1, 2), Type.GameGrid), (Scenes.Cell(shop, 1, 0), Type.Shop) })
         {
             Scenes.Drag(laser.gameObject, panel);
