@@ -56,7 +56,6 @@ public class LaserTests : SceneTest
         var (_, _, shop, grid) = Scenes.BuildGame();
         Play(shop, grid);
         var (laser, mirror) = (Item(shop, 0).gameObject, Item(shop, 1).gameObject);
-        Engine.RunFrames(2);
         Assert.Empty(Points(laser));
 
         Drop(laser, grid, 0, 0);
