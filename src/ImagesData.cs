@@ -20,11 +20,6 @@ namespace Scrpts
         public void LoadImage(ImageType type)
         {
             
-            int[] textureSize = GetTextureSize(type);
-            // The starting size does not matter much, because Texture2D.LoadImage resizes the
-            // texture to fit the PNG.
-            Texture2D spriteTexture = new Texture2D(textureSize[0], textureSize[1]);
-
             string path = Path.Combine(GetPath(), GetFileFolder(type));
             // Takes the first .png found in the folder; with several files, which one is used
             // depends on the order the file system lists them.
@@ -34,13 +29,16 @@ namespace Scrpts
 
             byte[] spriteTextureByteData = File.ReadAllBytes(path);
 
-            // The sprite rect is taken from the texture's origin, so the PNG must be at least this
-            // large or Sprite.Create fails. For example, fields need at least 136×136 and
-            // backgrounds at least 16×16.
-            int[] rectSize = GetRectSize(type);
-            Rect spriteRect = new Rect(new Vector2(0.0f, 0.0f), new Vector2(rectSize[0], rectSize[1]));
+            int[] textureSize = GetTextureSize(type);
+            // Made only once the file is read, so a missing file leaves no texture behind. The
+            // starting size does not matter much, because Texture2D.LoadImage resizes the texture
+            // to fit the PNG.
+            Texture2D spriteTexture = new Texture2D(textureSize[0], textureSize[1]);
 
             spriteTexture.LoadImage(spriteTextureByteData);
+
+            // The sprite rect covers the whole PNG, whatever its size.
+            Rect spriteRect = new Rect(new Vector2(0.0f, 0.0f), new Vector2(spriteTexture.width, spriteTexture.height));
 
             float[] spriteSize = GetSpriteSize(type);
             // The pivot is given in normalized units, so 0.5,0.5 means the centre.
@@ -51,18 +49,22 @@ namespace Scrpts
             switch(type)
             {
                 case ImageType.Fields:
+                    Release(GameFieldSprite);
                     GameFieldSprite = newSprite;
                     break;
 
                 case ImageType.MenuBackground:
+                    Release(MenuBackgroundSprite);
                     MenuBackgroundSprite = newSprite;
                     break;
                 
                 case ImageType.GameBackground:
+                    Release(GameBackgroundSprite);
                     GameBackgroundSprite = newSprite;
                     break;
 
                 case ImageType.GameGridBackground:
+                    Release(GameGridBackgroundSprite);
                     GameGridBackgroundSprite = newSprite;
                     break;
             }
@@ -101,20 +103,16 @@ namespace Scrpts
             }
         }
 
-        int[] GetRectSize(ImageType type)
+        /// <summary>
+        /// Destroys a sprite that a newer load replaces, and its texture, which the sprite does not
+        /// own; without this each second's load would be kept for good.
+        /// </summary>
+        void Release(Sprite oldSprite)
         {
-            switch(type)
+            if (oldSprite != null)
             {
-                case ImageType.Fields:
-                    return new int[2] { 136, 136 };
-                case ImageType.MenuBackground:
-                    return new int[2] { 16, 16 };
-                case ImageType.GameBackground:
-                    return new int[2] { 16, 16 };
-                case ImageType.GameGridBackground:
-                    return new int[2] { 16, 16 };
-                default:
-                    return new int[2] { 136, 136 };
+                Object.Destroy(oldSprite.texture);
+                Object.Destroy(oldSprite);
             }
         }
 

@@ -54,21 +54,26 @@ public class ImagesTests : SceneTest, IDisposable
         Assert.Equal("menu", menu.sprite.name);
         Assert.Equal("game", game.sprite.name);
 
-        File.Move(Path.Combine(data, "backgrounds/menu/menu.png"), Path.Combine(data, "backgrounds/menu/night.png"));
+        var old = menu.sprite;
+        var oldTexture = old.texture;
+        File.Delete(Path.Combine(data, "backgrounds/menu/menu.png"));
+        File.Copy(Path.Combine(data, "fields/field.png"), Path.Combine(data, "backgrounds/menu/night.png"));
         Engine.RunFrames(51); // a second, and one frame more for float time's rounding
         Assert.Equal("night", menu.sprite.name);
+        Assert.Equal(136, menu.sprite.rect.width); // the whole of a picture larger than the placeholder
+        Assert.True(old == null && oldTexture == null, "the replaced sprite and its texture are released");
     }
 
     [Fact]
-    public void AMissingFolderOrATooSmallFieldsImageIsLoggedAndSkipsOnlyThatImage()
+    public void AMissingFolderOrAnEmptyOneIsLoggedAndSkipsOnlyThatImage()
     {
         Directory.Delete(Path.Combine(data, "backgrounds/menu"), true);
-        File.Copy(Path.Combine(data, "backgrounds/game/game.png"), Path.Combine(data, "fields/field.png"), true);
+        File.Delete(Path.Combine(data, "fields/field.png"));
         var field = Scenes.Spawn(Scenes.ImagePrefab("Cell", ImageType.Fields, Kind.Image)).GetComponent<Image>();
         var grid = Scenes.Spawn(Scenes.ImagePrefab("Grid", ImageType.GameGridBackground, Kind.Image)).GetComponent<Image>();
         Loader();
         Engine.RunFrame();
-        Assert.Contains("fields : System.ArgumentException", log.ToString());
+        Assert.Contains("fields : System.IndexOutOfRangeException", log.ToString());
         Assert.Contains("menu background : System.IO.DirectoryNotFoundException", log.ToString());
         Assert.DoesNotContain("game background :", log.ToString());
         Assert.Null(field.sprite);

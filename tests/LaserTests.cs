@@ -69,6 +69,10 @@ public class LaserTests : SceneTest
         AssertDirection(45, points[0], points[1]);
         AssertDirection(135, points[1], points[2]);
 
+        Scenes.Drag(laser, Scenes.Cell(grid, 1, 1)); // two redraws in one frame
+        Drop(mirror, grid, 3, 3);
+        Assert.Equal(3, Points(laser).Length);
+
         Drop(mirror, grid, 3, 0);
         Assert.Equal(2, Points(laser).Length);
     }

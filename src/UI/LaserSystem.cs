@@ -84,6 +84,9 @@ namespace Scrpts.UI
 
         void UpdateLaserProcess()
         {
+            // Reflections still pending from an earlier redraw would extend the new path, or
+            // read an emptied one.
+            StopAllCoroutines();
             if (!IsOnGrid)
             {
                 RemoveAllPoints();
@@ -154,7 +157,7 @@ namespace Scrpts.UI
             float an = Mathf.Atan(CalculateAofLinearFunction(lastPoint, lastSecondPoint)) * Mathf.Rad2Deg;
             // True when the segment points toward −x; this adds 180° because Atan only covers
             // ±90°.
-            bool isHigher = (lastPoint.x < lastSecondPoint.x && lastPoint.y < lastSecondPoint.y) || (lastPoint.x < lastSecondPoint.x && lastPoint.y > lastSecondPoint.y) ? true : false;
+            bool isHigher = (lastPoint.x < lastSecondPoint.x && lastPoint.y <= lastSecondPoint.y) || (lastPoint.x < lastSecondPoint.x && lastPoint.y > lastSecondPoint.y) ? true : false;
             // Reflects the incoming angle across the mirror's z angle: new = 2·mirror − incoming −
             // 180, plus 180 when heading left.
             float newDegres = mirrorTransform.rotation.eulerAngles.z - (an - mirrorTransform.rotation.eulerAngles.z) - 180 + (isHigher ? 180 : 0);

@@ -218,7 +218,7 @@ namespace UnityEngine
             CallAll("LateUpdate");
             Resume(true);
             foreach (var obj in doomed.ToList())
-                if (obj is GameObject gameObject) DestroyNow(gameObject.transform);
+                if (obj is GameObject gameObject) DestroyNow(gameObject.transform); else obj.dead = true;
             doomed.Clear();
             Time.time = ++frames * Time.fixedDeltaTime;
         }

@@ -23,11 +23,14 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             if (rect.x < 0 || rect.y < 0 || rect.x + rect.width > texture.width || rect.y + rect.height > texture.height)
                 throw new ArgumentException($"Could not create sprite ({rect.width}x{rect.height}) from a {texture.width}x{texture.height} texture.");
-            return new Sprite();
+            return new Sprite { texture = texture, rect = rect };
         }
     }
 
