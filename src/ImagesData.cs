@@ -38,11 +38,11 @@ namespace Scrpts
             spriteTexture.LoadImage(spriteTextureByteData);
 
             // The sprite rect covers the whole PNG, whatever its size.
-            Rect spriteRect = new Rect(new Vector2(0.0f, 0.0f), new Vector2(spriteTexture.width, spriteTexture.height));
+            Rect spriteRect = new Rect(Vector2.zero, new Vector2(spriteTexture.width, spriteTexture.height));
 
-            float[] spriteSize = GetSpriteSize(type);
+            float[] spritePivot = GetSpritePivot(type);
             // The pivot is given in normalized units, so 0.5,0.5 means the centre.
-            Sprite newSprite = Sprite.Create(spriteTexture, spriteRect, new Vector2(spriteSize[0], spriteSize[1]));
+            Sprite newSprite = Sprite.Create(spriteTexture, spriteRect, new Vector2(spritePivot[0], spritePivot[1]));
             // Removes the four-character ".png" extension, so "tile.png" becomes "tile".
             newSprite.name = fileName.Substring(0, fileName.Length - 4);
 
@@ -116,7 +116,7 @@ namespace Scrpts
             }
         }
 
-        float[] GetSpriteSize(ImageType type)
+        float[] GetSpritePivot(ImageType type)
         {
             switch(type)
             {
