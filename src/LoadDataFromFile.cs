@@ -33,10 +33,10 @@ namespace Scrpts
             DontDestroyOnLoad(gameObject);
 
             imagesData = new ImagesData();
-            StartUpdatingIages();
+            StartUpdatingImages();
             // The sceneLoaded hook restarts the loop at once, so images in a new scene update
             // without waiting up to a second.
-            SceneManager.sceneLoaded += StartUpdatingIages;
+            SceneManager.sceneLoaded += StartUpdatingImages;
         }
 
         void OnDestroy()
@@ -44,17 +44,17 @@ namespace Scrpts
             // Only the surviving instance unhooks; duplicates destroyed in Awake never subscribed.
             if (Instance.gameObject == gameObject)
             {
-                SceneManager.sceneLoaded -= StartUpdatingIages;
+                SceneManager.sceneLoaded -= StartUpdatingImages;
                 StopAllCoroutines();
             }
         }
 
-        void StartUpdatingIages(Scene scene, LoadSceneMode mode)
+        void StartUpdatingImages(Scene scene, LoadSceneMode mode)
         {
-            StartUpdatingIages();
+            StartUpdatingImages();
         }
 
-        void StartUpdatingIages()
+        void StartUpdatingImages()
         {
             // Stopping first keeps a single polling loop running even after several scene loads.
             StopAllCoroutines();
