@@ -147,28 +147,28 @@ namespace Scrpts.UI
             }
         }
 
-        IEnumerator UpdateLaserReflection(Transform mirrorTransform, float remainingLaseDistance)
+        IEnumerator UpdateLaserReflection(Transform mirrorTransform, float remainingLaserDistance)
         {
             // The reflection is traced at the end of the frame, so each bounce adds at least one
             // frame of delay.
             yield return new WaitForEndOfFrame();
             var lastPoint = savedPoints[savedPoints.Count - 1];
             var lastSecondPoint = savedPoints[savedPoints.Count - 2];
-            float an = Mathf.Atan(CalculateAofLinearFunction(lastPoint, lastSecondPoint)) * Mathf.Rad2Deg;
+            float angle = Mathf.Atan(CalculateAofLinearFunction(lastPoint, lastSecondPoint)) * Mathf.Rad2Deg;
             // True when the segment points toward −x; this adds 180° because Atan only covers
             // ±90°.
-            bool isHigher = (lastPoint.x < lastSecondPoint.x && lastPoint.y <= lastSecondPoint.y) || (lastPoint.x < lastSecondPoint.x && lastPoint.y > lastSecondPoint.y) ? true : false;
+            bool isHeadingLeft = (lastPoint.x < lastSecondPoint.x && lastPoint.y <= lastSecondPoint.y) || (lastPoint.x < lastSecondPoint.x && lastPoint.y > lastSecondPoint.y) ? true : false;
             // Reflects the incoming angle across the mirror's z angle: new = 2·mirror − incoming −
             // 180, plus 180 when heading left.
-            float newDegres = mirrorTransform.rotation.eulerAngles.z - (an - mirrorTransform.rotation.eulerAngles.z) - 180 + (isHigher ? 180 : 0);
+            float newDegres = mirrorTransform.rotation.eulerAngles.z - (angle - mirrorTransform.rotation.eulerAngles.z) - 180 + (isHeadingLeft ? 180 : 0);
 
-            OnUpdateLaser(lastPoint, newDegres, remainingLaseDistance);
+            OnUpdateLaser(lastPoint, newDegres, remainingLaserDistance);
         }
 
         float CalculateAofLinearFunction(Vector2 pointA, Vector2 pointB)
         {
             // The slope is the same whichever point comes first; a vertical segment gives 0 before
-            // the isHigher adjustment.
+            // the isHeadingLeft adjustment.
             if (pointB.x - pointA.x != 0)
             {
                 return (pointB.y - pointA.y) / (pointB.x - pointA.x);
