@@ -53,21 +53,18 @@ namespace Scrpts.UI
 
         void Update()
         {
-            var parent = transform.parent;
             // The laser counts as on the grid only when its parent is a draggable object that is
             // currently in a GameGrid row.
-            IsOnGrid = parent.TryGetComponent<UI.Drag___Drop_System.ObjectUIExtension>(out var objectUI) ? objectUI.ActuallyRowType == PanelUIExtension.Type.GameGrid : false;
+            IsOnGrid = transform.parent.TryGetComponent<ObjectUIExtension>(out var objectUI) && objectUI.ActuallyRowType == PanelUIExtension.Type.GameGrid;
         }
 
         void OnUpdatePosition(Vector2 position)
         {
-            var parent = transform.parent;
-
             transform.position = position;
             StartPosition = position;
             // Direction comes from the parent's z rotation, so rotating the placed object rotates
             // the beam.
-            transform.rotation = parent.rotation;
+            transform.rotation = transform.parent.rotation;
             DegresDirection = transform.rotation.eulerAngles.z;
 
             UpdateLaser();
@@ -76,8 +73,7 @@ namespace Scrpts.UI
         void InitializeProperties()
         {
             lineRenderer = GetComponent<LineRenderer>();
-            var parent = transform.parent;
-            transform.rotation = parent.rotation;
+            transform.rotation = transform.parent.rotation;
             DegresDirection = transform.rotation.eulerAngles.z;
             StartPosition = transform.position;
         }
@@ -135,7 +131,7 @@ namespace Scrpts.UI
             }
 
             if (isHit)
-                pointPosition = new Vector2(raycastPoint.point.x, raycastPoint.point.y);
+                pointPosition = raycastPoint.point;
 
             AddLaserPoint(pointPosition);
             if (isHit)
@@ -157,7 +153,7 @@ namespace Scrpts.UI
             float angle = Mathf.Atan(CalculateAofLinearFunction(lastPoint, lastSecondPoint)) * Mathf.Rad2Deg;
             // True when the segment points toward −x; this adds 180° because Atan only covers
             // ±90°.
-            bool isHeadingLeft = (lastPoint.x < lastSecondPoint.x && lastPoint.y <= lastSecondPoint.y) || (lastPoint.x < lastSecondPoint.x && lastPoint.y > lastSecondPoint.y) ? true : false;
+            bool isHeadingLeft = (lastPoint.x < lastSecondPoint.x && lastPoint.y <= lastSecondPoint.y) || (lastPoint.x < lastSecondPoint.x && lastPoint.y > lastSecondPoint.y);
             // Reflects the incoming angle across the mirror's z angle: new = 2·mirror − incoming −
             // 180, plus 180 when heading left.
             float newDegres = mirrorTransform.rotation.eulerAngles.z - (angle - mirrorTransform.rotation.eulerAngles.z) - 180 + (isHeadingLeft ? 180 : 0);
