@@ -39,12 +39,18 @@ public static class Scenes
         return gameObject;
     }
 
-    /// <summary>The menu: the loader, its background, and a laser drawn through a pentagram's vertices to its centre.</summary>
-    public static (GameObject background, MenuAnimation animation) BuildMenu()
+    /// <summary>The image loader, which keeps itself across scene loads.</summary>
+    public static GameObject Loader()
     {
         var loader = new GameObject("Loader");
         Add<LoadDataFromFile>(loader);
-        Spawn(loader);
+        return Spawn(loader);
+    }
+
+    /// <summary>The menu: the loader, its background, and a laser drawn through a pentagram's vertices to its centre.</summary>
+    public static (GameObject background, MenuAnimation animation) BuildMenu()
+    {
+        Loader();
         var menu = new GameObject("Menu");
         var star = Child(menu, "Star", 2, 1);
         var laser = Child(menu, "Laser", -4, -3);

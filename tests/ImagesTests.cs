@@ -34,20 +34,13 @@ public class ImagesTests : SceneTest, IDisposable
         Directory.Delete(Path.GetDirectoryName(data), true);
     }
 
-    static GameObject Loader()
-    {
-        var loader = new GameObject("Loader");
-        Scenes.Add<LoadDataFromFile>(loader);
-        return Scenes.Spawn(loader);
-    }
-
     [Fact]
     public void SpritesReachImageAndSpriteRendererAndAReplacedFileShowsWithinASecond()
     {
         var menu = Scenes.Spawn(Scenes.ImagePrefab("Menu", ImageType.MenuBackground, Kind.Image)).GetComponent<Image>();
         var game = Scenes.Spawn(Scenes.ImagePrefab("Game", ImageType.GameBackground, Kind.SpriteRenderer)).GetComponent<SpriteRenderer>();
-        Loader();
-        var second = Loader();
+        Scenes.Loader();
+        var second = Scenes.Loader();
         Engine.RunFrame();
         Assert.True(second == null, "a second loader destroys itself");
         Assert.True(LoadDataFromFile.Instance);
@@ -71,7 +64,7 @@ public class ImagesTests : SceneTest, IDisposable
         File.Delete(Path.Combine(data, "fields/field.png"));
         var field = Scenes.Spawn(Scenes.ImagePrefab("Cell", ImageType.Fields, Kind.Image)).GetComponent<Image>();
         var grid = Scenes.Spawn(Scenes.ImagePrefab("Grid", ImageType.GameGridBackground, Kind.Image)).GetComponent<Image>();
-        Loader();
+        Scenes.Loader();
         Engine.RunFrame();
         Assert.Contains("fields : System.IndexOutOfRangeException", log.ToString());
         Assert.Contains("menu background : System.IO.DirectoryNotFoundException", log.ToString());
